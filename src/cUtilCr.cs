@@ -87,7 +87,7 @@ namespace _UtilCr
 
                 byte[] plainTextBytes = new byte[cipheredTextBytes.Length];
 
-                int decryptedByteCount = cryptoStream.Read(plainTextBytes, 0, plainTextBytes.Length);
+                int decryptedByteCount = cryptoStream.ReadAtLeast(plainTextBytes, plainTextBytes.Length, false);
 
                 memoryStream.Close();
                 cryptoStream.Close();
