@@ -1,4 +1,3 @@
-using System;
 using _UtilCr;
 using Xunit;
 
