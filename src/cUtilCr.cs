@@ -30,18 +30,18 @@ namespace _UtilCr
                 byte[] bytesSaltValue = Encoding.ASCII.GetBytes(SaltValue);
                 byte[] bytesPlainText = Encoding.UTF8.GetBytes(PlainText);
 
-                Rfc2898DeriveBytes derivePassword = new Rfc2898DeriveBytes(Password, bytesSaltValue, PasswordIterations);
+                using Rfc2898DeriveBytes derivePassword = new Rfc2898DeriveBytes(Password, bytesSaltValue, PasswordIterations);
 
                 byte[] secretKey = derivePassword.GetBytes((int)KeySize / 8);
 
-                RijndaelManaged destinoObj = new RijndaelManaged();
+                using RijndaelManaged destinoObj = new RijndaelManaged();
 
                 destinoObj.Mode = CipherMode.CBC;
 
-                ICryptoTransform encryptor = destinoObj.CreateEncryptor(secretKey, bytesInitialVector);
+                using ICryptoTransform encryptor = destinoObj.CreateEncryptor(secretKey, bytesInitialVector);
 
                 MemoryStream memoryStream = new MemoryStream();
-                CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
+                using CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
 
                 cryptoStream.Write(bytesPlainText, 0, bytesPlainText.Length);
                 cryptoStream.FlushFinalBlock();
@@ -76,14 +76,14 @@ namespace _UtilCr
                 byte[] bytesSaltValue = Encoding.ASCII.GetBytes(SaltValue);
                 byte[] cipheredTextBytes = Convert.FromBase64String(PlainText);
 
-                Rfc2898DeriveBytes derivePassword = new Rfc2898DeriveBytes(Password, bytesSaltValue, PasswordIterations);
+                using Rfc2898DeriveBytes derivePassword = new Rfc2898DeriveBytes(Password, bytesSaltValue, PasswordIterations);
                 byte[] secretKey = derivePassword.GetBytes((int)KeySize / 8);
-                RijndaelManaged destinoObj = new RijndaelManaged();
+                using RijndaelManaged destinoObj = new RijndaelManaged();
                 destinoObj.Mode = CipherMode.CBC;
 
-                ICryptoTransform decryptor = destinoObj.CreateDecryptor(secretKey, bytesInitialVector);
+                using ICryptoTransform decryptor = destinoObj.CreateDecryptor(secretKey, bytesInitialVector);
                 MemoryStream memoryStream = new MemoryStream(cipheredTextBytes);
-                CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
+                using CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Read);
 
                 byte[] plainTextBytes = new byte[cipheredTextBytes.Length];
 
@@ -128,10 +128,10 @@ namespace _UtilCr
             byte[] bytes = unicode.GetBytes(Mensaje);
             byte[] key = unicode.GetBytes(Clave);
             byte[] iv = unicode.GetBytes(Iv);
-            DESCryptoServiceProvider des = new DESCryptoServiceProvider();
-            ICryptoTransform desencrypt = des.CreateEncryptor(key, iv);
+            using DESCryptoServiceProvider des = new DESCryptoServiceProvider();
+            using ICryptoTransform desencrypt = des.CreateEncryptor(key, iv);
             MemoryStream ms = new MemoryStream();
-            CryptoStream cs = new CryptoStream(ms, desencrypt, CryptoStreamMode.Write);
+            using CryptoStream cs = new CryptoStream(ms, desencrypt, CryptoStreamMode.Write);
             cs.Write(bytes, 0, bytes.Length);
             cs.FlushFinalBlock();
             byte[] encryptedbytes = ms.ToArray();
