@@ -61,12 +61,12 @@ namespace _UtilCr
                 return null;
             }
         }
-        public static string Decrypt(string PlainText, string Password, string SaltValue, int PasswordIterations, string InitialVector, KeysizeValue KeySize)
+        public static string Decrypt(string CipherText, string Password, string SaltValue, int PasswordIterations, string InitialVector, KeysizeValue KeySize)
         {
             string MsjError = "";
-            return Decrypt(PlainText, Password, SaltValue, PasswordIterations, InitialVector, KeySize, ref MsjError);
+            return Decrypt(CipherText, Password, SaltValue, PasswordIterations, InitialVector, KeySize, ref MsjError);
         }
-        public static string Decrypt(string PlainText, string Password, string SaltValue, int PasswordIterations, string InitialVector, KeysizeValue KeySize, ref string MsjError)
+        public static string Decrypt(string CipherText, string Password, string SaltValue, int PasswordIterations, string InitialVector, KeysizeValue KeySize, ref string MsjError)
         {
             try
             {
@@ -74,7 +74,7 @@ namespace _UtilCr
 
                 byte[] bytesInitialVector = Encoding.ASCII.GetBytes(InitialVector);
                 byte[] bytesSaltValue = Encoding.ASCII.GetBytes(SaltValue);
-                byte[] cipheredTextBytes = Convert.FromBase64String(PlainText);
+                byte[] cipheredTextBytes = Convert.FromBase64String(CipherText);
 
                 using Rfc2898DeriveBytes derivePassword = new Rfc2898DeriveBytes(Password, bytesSaltValue, PasswordIterations);
                 byte[] secretKey = derivePassword.GetBytes((int)KeySize / 8);
